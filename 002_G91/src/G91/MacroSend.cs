@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Management;
 using Common;
 using CyUSB;
-using KangCtrl;
 
 namespace G91
 {

@@ -9,12 +9,9 @@ using System.Resources;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using BLL;
 using Common;
-using G102;
 using G91.Properties;
 using MG400BLL;
-using Sys;
 namespace G91
 {
     /// <summary>
@@ -470,8 +467,8 @@ namespace G91
             tabPage_NoDevice.Controls.Add(NotDev);
 
             this.tabControlEx1.TabPages.AddRange(new TabPage[] {//加入到切换界面的列表
-                tabPage_Mouse,
-                tabPage_NoDevice});
+                tabPage_NoDevice,
+                tabPage_Mouse});
 
             // The mouse page is selected first; device messages and tabPage switch it later.
             this.tabControlEx1.SelectedTab = tabPage_Mouse;
@@ -586,6 +583,7 @@ namespace G91
             this.tabControlEx1.Size = new Size(990, 743);
             this.tabControlEx1.SizeMode = TabSizeMode.Fixed;
             this.tabControlEx1.TabIndex = 1;
+            this.tabControlEx1.MouseDown += new MouseEventHandler(this.tabControlEx1_MouseDown);
             // 
             // pictureBoxEx1
             // 

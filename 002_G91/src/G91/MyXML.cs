@@ -14,6 +14,7 @@ using System.Text;
 using System.Threading;
 using System.Drawing;
 using System.Net.NetworkInformation;
+using AutoUpdateServer;
 namespace G91
 {
     /// <summary>
@@ -649,18 +650,18 @@ namespace G91
 
         public bool CheckNews(Control obj)
         {
-            string xmlpath = Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\G91Driver\\XMLFile";
+            string xmlpath = Path.Combine(Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "G91Driver", "UpdateFile");
             string imgpath = string.Empty;
             string NewsPath = string.Empty;
             if (IsHighSystemVersion())
             {
                 NewsPath = xmlpath + "\\TaskNews.xml";
-                imgpath = xmlpath + "\\image\\";
+                imgpath = Path.Combine(xmlpath, "image") + Path.DirectorySeparatorChar;
             }
             else
             {
-                NewsPath = AppDomain.CurrentDomain.BaseDirectory + "DataFile\\XMLFile\\TaskNews.xml";
-                imgpath = AppDomain.CurrentDomain.BaseDirectory + "image\\";
+                NewsPath = AppDomain.CurrentDomain.BaseDirectory + "DataFile\\UpdateFile\\TaskNews.xml";
+                imgpath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataFile", "UpdateFile", "image") + Path.DirectorySeparatorChar;
             }
             string TaskID = string.Empty;
             XmlDocument readxml = new XmlDocument();
