@@ -25,7 +25,8 @@ namespace CyUSB
         public const byte BL_BAD_CHECKSUM = 0x0C;
         public const int BL_BLOCK_SIZE = 32;
 
-        public static readonly G91Mouse Device = new G91Mouse(Environment.GetEnvironmentVariable("G91_MOUSE"));
+        /// <summary>总线上的鼠标（测试可以换上一只新的）</summary>
+        public static G91Mouse Device = new G91Mouse(Environment.GetEnvironmentVariable("G91_MOUSE"));
 
         private class Macro
         {

@@ -53,20 +53,21 @@ namespace Common
         public void ExitfindMyDeviceMouse()
         {
             USBDeviceList list = new USBDeviceList(CyConst.DEVICES_HID);
-            myMouse = null;
+            CyHidDevice found = null;
             for (int i = 0; i < list.Count; i++)
             {
                 if (list[i].VendorID == VendorID && (list[i].ProductID == MouseProductID || list[i].ProductID == MouseUpdateProductID))
-                    myMouse = list[i];
+                    found = list[i];
             }
-            endthreadMouse = myMouse != null;
-            isMouseUpdate = endthreadMouse && myMouse.ProductID == MouseUpdateProductID;
-            MouseDevicePath = endthreadMouse ? myMouse.Path : null;
+            myMouse = found;
+            endthreadMouse = found != null;
+            isMouseUpdate = endthreadMouse && found.ProductID == MouseUpdateProductID;
+            MouseDevicePath = endthreadMouse ? found.Path : null;
             if (endthreadMouse && !isMouseUpdate && (myMouseThread == null || !myMouseThread.IsAlive))
             {
                 myMouseThread = new Thread(ReadMouse);
                 myMouseThread.IsBackground = true;
-                myMouseThread.Start(myMouse);
+                myMouseThread.Start();
             }
             CommonClass.PostMessage(frmMainHandle, MSG_DEVICEINFO, 2, endthreadMouse ? 1 : 0);
         }
@@ -90,17 +91,19 @@ namespace Common
             return device.WriteOutput(buf);
         }
 
-        private void ReadMouse(object device)
+        /// <summary>
+        /// 读线程：读当前找到的鼠标，鼠标拔出时结束
+        /// </summary>
+        private void ReadMouse()
         {
-            CyHidDevice mouse = (CyHidDevice)device;
             byte[] buf = new byte[65];
-            while (mouse.IsConnected)
+            CyHidDevice mouse;
+            while ((mouse = myMouse) != null && mouse.IsConnected)
             {
                 if (mouse.ReadInput(buf, 100))
                     OnMouseReport(buf);
             }
-            if (myMouse == mouse)
-                endthreadMouse = false;
+            endthreadMouse = false;
         }
 
         private void OnMouseReport(byte[] buf)

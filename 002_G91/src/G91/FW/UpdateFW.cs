@@ -44,6 +44,8 @@ namespace FW
             // 
             // lstSteps
             // 
+            this.lstSteps.BackColor = Color.FromArgb(30, 34, 38);
+            this.lstSteps.ForeColor = Color.White;
             this.lstSteps.Location = new Point(12, 64);
             this.lstSteps.Name = "lstSteps";
             this.lstSteps.Size = new Size(376, 100);

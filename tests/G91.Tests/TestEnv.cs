@@ -1,0 +1,189 @@
+// 测试的共用环境：临时的用户数据文件夹、Xvfb 下的窗体、以及在屏幕上回答对话框
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using CyUSB;
+using G91;
+using Xunit;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace G91.Tests
+{
+    public abstract class TestEnv : IDisposable
+    {
+        /// <summary>本次测试进程的用户数据文件夹（Mono 的 ApplicationData 取自 XDG_CONFIG_HOME）</summary>
+        public static readonly string AppData = Path.Combine(Path.GetTempPath(), "g91-tests-" + Process.GetCurrentProcess().Id);
+        private readonly List<Form> forms = new List<Form>();
+
+        static TestEnv()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
+        }
+
+        /// <summary>配置文件夹：高版本系统在用户数据下，否则在程序旁</summary>
+        public static string XmlFolder
+        {
+            get { return new MyXML().StIsHighSystemVersion() ? Path.Combine(AppData, "G91Driver", "XMLFile") : Path.Combine(Application.StartupPath, "DataFile", "XMLFile"); }
+        }
+
+        public static string UpdateFolder
+        {
+            get { return new MyXML().StIsHighSystemVersion() ? Path.Combine(AppData, "G91Driver", "UpdateFile") : Path.Combine(Application.StartupPath, "DataFile", "UpdateFile"); }
+        }
+
+        /// <summary>第一次运行：删掉上次运行建立的配置与用户文件</summary>
+        public static void FirstRun()
+        {
+            if (new MyXML().StIsHighSystemVersion())
+            {
+                if (Directory.Exists(Path.Combine(AppData, "G91Driver")))
+                    Directory.Delete(Path.Combine(AppData, "G91Driver"), true);
+            }
+            else
+            {
+                foreach (string file in Directory.GetFiles(XmlFolder).Where(f => Path.GetFileName(f) != "Default.xml"))
+                    File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// 像 Program 那样建立并载入主窗体（Load 里的对话框由 dialogs 回答），鼠标为给定状态
+        /// </summary>
+        public Main LoadMain(string mouse, Dialogs dialogs)
+        {
+            G91Mouse.Device = new G91Mouse(mouse);
+            Main main = Keep(new Main());
+            main.Show();
+            Pump(800);
+            Assert.Empty(dialogs.Unexpected);
+            return main;
+        }
+
+        public T Keep<T>(T form) where T : Form
+        {
+            forms.Add(form);
+            return form;
+        }
+
+        /// <summary>处理消息 ms 毫秒</summary>
+        public static void Pump(int ms)
+        {
+            Wait(() => false, ms);
+        }
+
+        /// <summary>处理消息直到条件成立，超时返回 false</summary>
+        public static bool Wait(Func<bool> condition, int ms = 10000)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.ElapsedMilliseconds > ms)
+                    return false;
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return true;
+        }
+
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        public static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
+        }
+
+        /// <summary>
+        /// 照点击的样子调用窗体上的事件处理函数
+        /// </summary>
+        public static void Click(object form, string handler)
+        {
+            form.GetType().GetMethod(handler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(form, new object[] { form, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
+        }
+
+        public void Dispose()
+        {
+            foreach (Form form in forms)
+                form.Close();
+            Pump(100);
+        }
+    }
+
+    /// <summary>
+    /// 在屏幕上回答弹出的窗体：按标题给出 DialogResult，文件对话框填入文件名后按“打开/保存”。
+    /// 没有规则的窗体记为意外（例如异常框），并关掉。
+    /// </summary>
+    public class Dialogs : IDisposable
+    {
+        private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+        private readonly Dictionary<string, DialogResult> answers = new Dictionary<string, DialogResult>();
+        private readonly HashSet<Form> handled = new HashSet<Form>();
+        private readonly Func<Form, bool> ignore;
+        public readonly List<string> Seen = new List<string>();
+        public readonly List<string> Unexpected = new List<string>();
+        /// <summary>下一个文件对话框的回答（null 为不回答）</summary>
+        public string FileName;
+
+        public Dialogs(Func<Form, bool> ignore = null)
+        {
+            this.ignore = ignore ?? (f => false);
+            timer.Interval = 50;
+            timer.Tick += Tick;
+            timer.Start();
+        }
+
+        public Dialogs Answer(string text, DialogResult result)
+        {
+            answers[text] = result;
+            return this;
+        }
+
+        private void Tick(object sender, EventArgs e)
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (handled.Contains(form) || !form.Visible || form is Main || ignore(form))
+                    continue;
+                if (form.GetType().FullName.Contains("DialogForm"))
+                {
+                    if (FileName == null)
+                        continue;
+                    string file = FileName;
+                    FileName = null;
+                    form.BeginInvoke((MethodInvoker)delegate
+                    {
+                        form.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                        form.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+                    });
+                }
+                else if (answers.ContainsKey(form.Text))
+                {
+                    Seen.Add(form.Text);
+                    DialogResult result = answers[form.Text];
+                    form.BeginInvoke((MethodInvoker)delegate { form.DialogResult = result; });
+                }
+                else if (form.Modal)
+                {
+                    Unexpected.Add(form.GetType().Name + ": " + form.Text + " " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
+                    form.BeginInvoke((MethodInvoker)delegate { form.DialogResult = DialogResult.Cancel; });
+                }
+                else
+                    continue;
+                handled.Add(form);
+            }
+        }
+
+        public void Dispose()
+        {
+            timer.Stop();
+        }
+    }
+}
