@@ -19,6 +19,7 @@ namespace G91.Tests
         /// <summary>本次测试进程的用户数据文件夹（Mono 的 ApplicationData 取自 XDG_CONFIG_HOME）</summary>
         public static readonly string AppData = Path.Combine(Path.GetTempPath(), "g91-tests-" + Process.GetCurrentProcess().Id);
         private readonly List<Form> forms = new List<Form>();
+        protected readonly Dialogs dialogs = new Dialogs();
 
         static TestEnv()
         {
@@ -52,9 +53,9 @@ namespace G91.Tests
         }
 
         /// <summary>
-        /// 像 Program 那样建立并载入主窗体（Load 里的对话框由 dialogs 回答），鼠标为给定状态
+        /// 像 Program 那样建立并载入主窗体，鼠标为给定状态；Load 里不应弹出对话框
         /// </summary>
-        public Main LoadMain(string mouse, Dialogs dialogs)
+        public Main LoadMain(string mouse)
         {
             G91Mouse.Device = new G91Mouse(mouse);
             Main main = Keep(new Main());
@@ -111,6 +112,7 @@ namespace G91.Tests
 
         public void Dispose()
         {
+            dialogs.Dispose();
             foreach (Form form in forms)
                 form.Close();
             Pump(100);
@@ -129,8 +131,9 @@ namespace G91.Tests
         private readonly Func<Form, bool> ignore;
         public readonly List<string> Seen = new List<string>();
         public readonly List<string> Unexpected = new List<string>();
-        /// <summary>下一个文件对话框的回答（null 为不回答）</summary>
+        /// <summary>下一个文件对话框的回答（null 为不回答），在 FileReady 成立时填入</summary>
         public string FileName;
+        public Func<bool> FileReady = () => true;
 
         public Dialogs(Func<Form, bool> ignore = null)
         {
@@ -154,7 +157,7 @@ namespace G91.Tests
                     continue;
                 if (form.GetType().FullName.Contains("DialogForm"))
                 {
-                    if (FileName == null)
+                    if (FileName == null || !FileReady())
                         continue;
                     string file = FileName;
                     FileName = null;
