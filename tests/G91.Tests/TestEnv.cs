@@ -110,6 +110,30 @@ namespace G91.Tests
                 .Invoke(form, new object[] { form, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
         }
 
+        /// <summary>
+        /// 像鼠标点击那样让控件引发 Click
+        /// </summary>
+        public static void RaiseClick(Control control)
+        {
+            typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// 在空闲端口上启动厂商服务器替身（数据取自程序旁的 data 文件夹）
+        /// </summary>
+        public static VendorServers.Server StartServer(out string url)
+        {
+            System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            VendorServers.Server server = new VendorServers.Server(port, Path.Combine(AppData, "reports-" + port));
+            server.Start();
+            url = "http://127.0.0.1:" + port + "/";
+            return server;
+        }
+
         public void Dispose()
         {
             dialogs.Dispose();
@@ -130,6 +154,7 @@ namespace G91.Tests
         private readonly HashSet<Form> handled = new HashSet<Form>();
         private readonly Func<Form, bool> ignore;
         public readonly List<string> Seen = new List<string>();
+        public readonly List<Form> Answered = new List<Form>();
         public readonly List<string> Unexpected = new List<string>();
         /// <summary>下一个文件对话框的回答（null 为不回答），在 FileReady 成立时填入</summary>
         public string FileName;
@@ -170,6 +195,7 @@ namespace G91.Tests
                 else if (answers.ContainsKey(form.Text))
                 {
                     Seen.Add(form.Text);
+                    Answered.Add(form);
                     DialogResult result = answers[form.Text];
                     form.BeginInvoke((MethodInvoker)delegate { form.DialogResult = result; });
                 }
