@@ -151,6 +151,7 @@ namespace G91.Tests
     {
         private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         private readonly Dictionary<string, DialogResult> answers = new Dictionary<string, DialogResult>();
+        private readonly Dictionary<string, Func<Form, bool>> ready = new Dictionary<string, Func<Form, bool>>();
         private readonly HashSet<Form> handled = new HashSet<Form>();
         private readonly Func<Form, bool> ignore;
         public readonly List<string> Seen = new List<string>();
@@ -168,9 +169,11 @@ namespace G91.Tests
             timer.Start();
         }
 
-        public Dialogs Answer(string text, DialogResult result)
+        /// <summary>标题为 text 的窗体在 when 成立时（默认立即）得到 result</summary>
+        public Dialogs Answer(string text, DialogResult result, Func<Form, bool> when = null)
         {
             answers[text] = result;
+            ready[text] = when ?? (f => true);
             return this;
         }
 
@@ -194,6 +197,8 @@ namespace G91.Tests
                 }
                 else if (answers.ContainsKey(form.Text))
                 {
+                    if (!ready[form.Text](form))
+                        continue;
                     Seen.Add(form.Text);
                     Answered.Add(form);
                     DialogResult result = answers[form.Text];
