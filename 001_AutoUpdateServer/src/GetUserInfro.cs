@@ -7,7 +7,7 @@ using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Text;
 using System.Xml;
-using CommonEntity;
+using AutoUpdateServer.Entity;
 
 namespace AutoUpdateServer
 {

@@ -717,15 +717,14 @@ namespace MG400BLL
                 {
                     if (entity.RFNormal_key == 0)
                     {
-                        // On the RF side this branch runs only when RFNormal_key is 0, so the
-                        // modifier text is built from 0. The result is empty, and Substring(0, -1)
-                        // throws ArgumentOutOfRangeException.
-                        CombinedString = SpecilaCodeTotext(entity.RFNormal_key);
+                        // As on the USB side, the modifier text comes from RFSpecial_key and its
+                        // trailing '+' is dropped.
+                        CombinedString = SpecilaCodeTotext(entity.RFSpecial_key);
                         CombinedString = CombinedString.Substring(0, CombinedString.Length - 1);
                     }
                     else
                     {
-                        CombinedString = SpecilaCodeTotext(entity.RFNormal_key) + KeyCodeIndex.myDictionary[(int)(entity.RFNormal_key)];
+                        CombinedString = SpecilaCodeTotext(entity.RFSpecial_key) + KeyCodeIndex.myDictionary[(int)(entity.RFNormal_key)];
                     }
                 }
             }

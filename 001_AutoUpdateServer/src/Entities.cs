@@ -1,7 +1,7 @@
-namespace CommonEntity
+namespace AutoUpdateServer.Entity
 {
     /// <summary>
-    /// 更新服务器上的一个驱动版本（与服务器数据契约同名同命名空间）；checkVar 为 true 表示它比本地版本新
+    /// 更新服务器上的一个驱动版本（与服务器数据契约同名）；checkVar 为 true 表示它比本地版本新
     /// </summary>
     public class DriverEntity
     {
