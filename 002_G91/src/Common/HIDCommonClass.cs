@@ -81,7 +81,8 @@ namespace Common
         }
 
         /// <summary>
-        /// 发送一份 65 字节报告；type 1 为鼠标，0 为键盘（G91 没有，返回 false）
+        /// 发送一份 65 字节报告；type 1 为鼠标，0 为键盘（G91 没有，返回 false）。
+        /// isFeature 不起作用：G91 的命令都以输出报告发送。
         /// </summary>
         public bool SendToDevice64(byte[] buf, bool isFeature, int type)
         {
