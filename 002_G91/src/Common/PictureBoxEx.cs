@@ -50,7 +50,7 @@ namespace Common
         {
         }
 
-        private void Show(Image image, Color back)
+        private void ShowImage(Image image, Color back)
         {
             if (image != null)
                 Image = image;
@@ -60,25 +60,25 @@ namespace Common
 
         protected override void OnMouseEnter(System.EventArgs e)
         {
-            Show(HoverImage, HoverBackColor);
+            ShowImage(HoverImage, HoverBackColor);
             base.OnMouseEnter(e);
         }
 
         protected override void OnMouseLeave(System.EventArgs e)
         {
-            Show(NormalImage, LeaveBackColor);
+            ShowImage(NormalImage, LeaveBackColor);
             base.OnMouseLeave(e);
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            Show(DownImage, Color.Empty);
+            ShowImage(DownImage, Color.Empty);
             base.OnMouseDown(e);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            Show(HoverImage ?? NormalImage, Color.Empty);
+            ShowImage(HoverImage ?? NormalImage, Color.Empty);
             base.OnMouseUp(e);
         }
     }
