@@ -532,7 +532,7 @@ namespace MG400BLL
                     // The checksum in byte 64 is the low 8 bits of the sum of bytes 0..63. It has
                     // to be written last, after every other field is set.
                     _getSpace[64] = (byte)byteSum(_getSpace);
-                    _myHid.SendToDevice64(_getSpace, false, 1);
+                    bol = _myHid.SendToDevice64(_getSpace, false, 1);
                     break;
 
                 case "SentMouseCommand":
@@ -545,7 +545,7 @@ namespace MG400BLL
                     byte[] _defBuff = new byte[65];
                     _myMouseProtocol.MouseGetProtocl("Default", _defBuff);
                     _defBuff[64] = (byte)byteSum(_defBuff);
-                    _myHid.SendToDevice64(_defBuff, false, 1);
+                    bol = _myHid.SendToDevice64(_defBuff, false, 1);
                     break;
             }
             return bol;
@@ -773,8 +773,8 @@ namespace MG400BLL
         {
             string returnStr = string.Empty;
             // The byte is padded to 8 binary digits. Character index 7 is bit 0, so 0x01 is left
-            // Ctrl and 0x40 is right Alt. For example, 0x03 gives LCtrl then LShift. Bit 7 (0x80)
-            // gets no label.
+            // Ctrl, 0x40 is right Alt and 0x80 is right Win. For example, 0x03 gives LCtrl then
+            // LShift.
             string binaryCode = Convert.ToString(code, 2);
             for (int i = binaryCode.Length; i < 8; i++)
             {
@@ -809,6 +809,10 @@ namespace MG400BLL
             if (binaryCode.Substring(1, 1) == "1")
             {
                 returnStr = returnStr + RALTText;
+            }
+            if (binaryCode.Substring(0, 1) == "1")
+            {
+                returnStr = returnStr + "RWin+";
             }
  
             return returnStr;
