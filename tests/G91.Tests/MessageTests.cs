@@ -69,6 +69,9 @@ namespace G91.Tests
             Assert.Equal(Enumerable.Range(3, 10).Reverse().Select(i => i.ToString()), rows.Items.Cast<ListViewItem>().Select(r => r.Text));
             Assert.Equal("标题12", rows.Items[0].SubItems[1].Text);
             Assert.Equal(10, rows.Controls.OfType<PictureBoxEx>().Count());
+
+            File.Delete(NewsFile);
+            Assert.Empty(Find<ListView>(OpenList(), "lvList").Items);
         }
 
         [Fact]
@@ -116,6 +119,11 @@ namespace G91.Tests
             Click(list, "btnupdate_MouseClick");
             Assert.True(Wait(() => dialogs.Seen.Count == 2));
             Assert.Equal(new[] { "发现新驱动", "当前驱动已是最新的版本!" }, dialogs.Seen);
+
+            // G91 自己的检查读的也是用户数据下的 UpdateInfro.xml
+            WriteDriverVersion("1.0.0");
+            MyXML xml = new MyXML();
+            Assert.True(xml.CheckNewSoftVersion(xml.LoadNowDriverInfro()));
         }
 
         [Fact]

@@ -31,14 +31,14 @@ namespace G91.Tests
         }
 
         /// <summary>
-        /// 写一个带宏的配置：每个宏的 Data 为 30 字节名称加 n 个数据字节
+        /// 写一个带宏的配置：每个宏的 Data 为 30 字节名称（名称为 null 时没有）加 n 个数据字节
         /// </summary>
         private static void WriteProfile(string name, params object[] macros)
         {
             XElement root = new XElement("MouseDataFile", new XElement("DeciveType", "Mouse"));
             for (int m = 0; m < macros.Length; m += 3)
             {
-                IEnumerable<int> data = DeviceInfo._findHidBll.Changecode((string)macros[m + 1]).Select(b => (int)b)
+                IEnumerable<int> data = (macros[m + 1] == null ? new byte[0] : DeviceInfo._findHidBll.Changecode((string)macros[m + 1])).Select(b => (int)b)
                     .Concat(Enumerable.Range(m, (int)macros[m + 2]).Select(v => v * 7 % 256));
                 root.Add(new XElement("Macro", new XElement("ID", macros[m]), new XElement("Type", 0), new XElement("Size", 0),
                     new XElement("Data", string.Join(" ", data))));
@@ -197,6 +197,13 @@ namespace G91.Tests
         }
 
         [Fact]
+        public void AFirstMacroShorterThanANameIsWrittenToo()
+        {
+            Apply(5, null, 3, 6, "y", 1);
+            Assert.Equal(new[] { "5:4", "5:0", "6:32", "6:0" }, G91Mouse.Device.Received.Where(r => r[1] == 0x02).Select(r => r[2] + ":" + r[5]));
+        }
+
+        [Fact]
         public void AChunkIsSentOnlyAtTheAddressTheMouseReported()
         {
             WriteProfile("two", 4, "m", 100);
@@ -214,6 +221,11 @@ namespace G91.Tests
             hid.LastAccessMouse -= 1;
             config.Domw();
             Assert.Single(G91Mouse.Device.Received, r => r[1] == 0x02);
+            // 地址对上时补发的正是没发出去的那一块
+            hid.LastAccessMouse += 1;
+            config.Domw();
+            Assert.Equal(new[] { hid.DataAccessMouse, hid.DataAccessMouse + 59 },
+                G91Mouse.Device.Received.Where(r => r[1] == 0x02).Select(r => (r[3] << 8) | r[4]));
         }
 
         [Fact]
@@ -222,9 +234,12 @@ namespace G91.Tests
             NewConfig config = ApplyTwo();
             Assert.True(Wait(() => MacroNameList.myMouseMacroName.Count == 2));
             string file = System.IO.Path.Combine(AppData, "exported.xml");
-            dialogs.FileReady = () => ((List<ArrayList>)Field(config, "SaveDatalist")).Count == 2;
+            // 鼠标答得慢：保存对话框在宏读完之前就按了“保存”
+            HidEventHandler slow = () => System.Threading.Thread.Sleep(300);
+            DeviceInfo._findHidBll._myHid.MouseReadMacro_event += slow;
             dialogs.FileName = file;
             Click(config, "btnOut_MouseClick_1");
+            DeviceInfo._findHidBll._myHid.MouseReadMacro_event -= slow;
             XElement exported = XDocument.Load(file).Root;
             XElement applied = XDocument.Load(Path("two")).Root;
             Assert.Equal(applied.Elements("Macro").Select(m => m.Element("ID").Value + " " + m.Element("Data").Value),
@@ -232,6 +247,14 @@ namespace G91.Tests
             Assert.Equal(new[] { "208 209 210 212 211 225 224 213 255", "0 0 0 0 0 0 0 0 3", "2 4 6 8", "1", "3" },
                 new[] { "RelationData", "MacroNo", "DPIData", "DPILV", "RP" }.Select(n => exported.Element(n).Value));
             Assert.True(config.IsDisposed);
+
+            ArrayList relations = new ArrayList();
+            List<ArrayList> macros = new List<ArrayList>();
+            string device = string.Empty;
+            MyXML.ReadMouseConfigure(file, ref relations, ref macros, ref device);
+            Assert.Equal(9, relations.Count);
+            Assert.Equal(exported.Elements("Macro").Select(m => m.Element("Data").Value.Split(' ')),
+                macros.Select(m => m.Cast<object>().Skip(3).Select(v => v.ToString()).ToArray()));
         }
 
         [Fact]

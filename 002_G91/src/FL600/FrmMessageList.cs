@@ -145,6 +145,9 @@ namespace FL600
             else
                 filestr = AppDomain.CurrentDomain.BaseDirectory+"\\DataFile\\UpdateFile\\TaskNews.xml";
 
+            // No history file yet, for example on first run, means no messages.
+            if (!System.IO.File.Exists(filestr))
+                return;
             XmlDocument doc = new XmlDocument();
             // Keeps the loader from fetching external DTDs or entities referenced by the file.
             doc.XmlResolver = null;
@@ -179,7 +182,7 @@ namespace FL600
 
                 if (entity != null)
                 {
-                    // MessageID must parse as an int. If it does not, the catch below swallows the
+                    // MessageID must parse as an int. If it does not, the catch below shows the
                     // error and no window opens.
                     ent.TaskID = int.Parse(entity.MessageID);
                     ent.title = entity.MessageTitle;
@@ -208,8 +211,9 @@ namespace FL600
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.ToString());
             }
         }
 
@@ -250,7 +254,7 @@ namespace FL600
         }
         /// <summary>
         /// Runs on a worker thread started from btnupdate_MouseClick. Any failure, from loading the
-        /// library to the version check, is swallowed, and nothing is shown.
+        /// library to the version check, is shown in a message box.
         /// </summary>
         public void Reflectiondll()
         {
@@ -291,15 +295,19 @@ namespace FL600
                         }
                         else
                         {
-                            msg = new MessageBoEx("当前驱动已是最新的版本!", 1);
-                            msg.ShowDialog();
+                            this.Invoke(new EventHandler(delegate
+                            {
+                                msg = new MessageBoEx("当前驱动已是最新的版本!", 1);
+                                msg.ShowDialog();
+                            }));
                         }
 
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.ToString());
             }
         }
 

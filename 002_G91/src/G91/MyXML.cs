@@ -212,6 +212,7 @@ namespace G91
         {          
             string CurrentDataBase = string.Empty;
             liConfigName.Clear();
+            liConfigApp.Clear();
             XmlDocument myxml = new XmlDocument();
             myxml.Load(DataBaseFileDir);
             XmlNode nodeRecord = myxml.SelectSingleNode("//MyDataBase");
@@ -422,6 +423,10 @@ namespace G91
             catch (System.Exception ex)
             {
                 RegistryKey myKey = Registry.CurrentUser.OpenSubKey(@"Software\G91\G91 Driver\Settings", true);
+                if (myKey == null)
+                {
+                    return "Chinese";
+                }
                 if (myKey.GetValue("LANGUAGE") != null)//改变了
                 {
                     string strPath = myKey.GetValue("LANGUAGE").ToString();
@@ -588,7 +593,7 @@ namespace G91
             if (IsHighSystemVersion())
             {
                 path = Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) +
-                      "\\G90Driver\\UpdateFile\\UpdateInfro.xml";
+                      "\\G91Driver\\UpdateFile\\UpdateInfro.xml";
             }
             else
                 path = AppDomain.CurrentDomain.BaseDirectory + "DataFile\\UpdateFile\\UpdateInfro.xml";
@@ -625,7 +630,7 @@ namespace G91
             if (IsHighSystemVersion())
             {
                 path = Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) +
-                      "\\G90Driver\\UpdateFile\\UpdateInfro.xml";
+                      "\\G91Driver\\UpdateFile\\UpdateInfro.xml";
             }
             else
                 path = AppDomain.CurrentDomain.BaseDirectory + "DataFile\\UpdateFile\\UpdateInfro.xml";
@@ -793,6 +798,7 @@ namespace G91
                 Stream s = webreq.GetResponse().GetResponseStream();
                 StreamReader sr = new StreamReader(s, Encoding.Default);
                 string all = sr.ReadToEnd();
+                sr.Close();
                 int bodystart = all.IndexOf("<body>", StringComparison.OrdinalIgnoreCase);
                 int bodyend = all.IndexOf("</body>", StringComparison.OrdinalIgnoreCase);
                 all = all.Substring(bodystart, bodyend - bodystart);
@@ -1335,10 +1341,10 @@ namespace G91
                         array.Add(id);
                         array.Add(type);
                         array.Add(size);
-                        // Data is split on commas and kept as InnerXml, so escaped characters stay
-                        // as entities such as "&amp;". Results are appended, so callers pass empty
-                        // lists to get only this file's data.
-                        string[] strdata = data.Split(',');
+                        // Data is split on the spaces SaveAllMouseData joins it with, and kept as
+                        // InnerXml, so escaped characters stay as entities such as "&amp;". Results
+                        // are appended, so callers pass empty lists to get only this file's data.
+                        string[] strdata = data.Split(' ');
                         for (int i = 0; i < strdata.Length; i++)
                             array.Add(strdata[i]);
                         _MacroDataList.Add(array);
@@ -1348,7 +1354,7 @@ namespace G91
                     #region relatonData
                     if (subNode.LocalName == "RelationData") {
                         string RelationStr = subNode.InnerText;
-                        string[] strdataone = RelationStr.Split(',');
+                        string[] strdataone = RelationStr.Split(' ');
                         for (int j = 0; j < strdataone.Length; j++)
                         {
                             _MouserelationList.Add(strdataone[j]);

@@ -685,11 +685,11 @@ namespace G91.Mouse
 
                             int i21 = 0;
                             Byte[] data = new Byte[30];
-                            for (int i2 = 1; i2 < myxmlApp.list[MacroCount]._mydata.Count; i2++)
+                            for (int i2 = 1; i2 + 1 < myxmlApp.list[i]._mydata.Count; i2++)
                             {
                                 if (i2 < 30)
                                 {
-                                    data[i21] = System.Convert.ToByte(myxmlApp.list[MacroCount]._mydata[i2 + 1]);
+                                    data[i21] = System.Convert.ToByte(myxmlApp.list[i]._mydata[i2 + 1]);
                                     i21 = i21 + 1;
                                 }
                             }
@@ -751,8 +751,8 @@ namespace G91.Mouse
                                     Thread.Sleep(50);
                                     this.MacroPowercheck();
                                 }
+                                offset += InBuffer[5];
                             }
-                            offset += InBuffer[5];
                         }
                         else
                         {
@@ -761,9 +761,10 @@ namespace G91.Mouse
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 DeviceInfo._findHidBll._myHid.End = false;
+                MessageBox.Show(ex.ToString());
             }
         }
 
@@ -832,12 +833,15 @@ namespace G91.Mouse
             DeviceInfo._findHidBll._myHid.down_event -= SendOrNot;
             DeviceInfo._findHidBll._myHid.MouseReadMacro_event += SendOrNot;
             DeviceInfo._findHidBll._myHid.down_event += SendOrNot;
-            // Macros are read in the background while the save dialog is open. The export writes
-            // whatever SaveDatalist holds when OK is pressed.
+            // Macros are read in the background while the save dialog is open. The export waits
+            // for the reading to finish when OK is pressed, then writes SaveDatalist.
+            MacroNum = 0;
+            SaveDatalist.Clear();
             Thread thSleepSeconds = new Thread(loadMouseAllMacroData);
             thSleepSeconds.Start();
             if (mOpenFileDialog.ShowDialog() == DialogResult.OK)
             {
+                thSleepSeconds.Join();
                 mFtDir = mOpenFileDialog.FileName;
                 mFtName = Path.GetFileName(mFtDir);
                 mFtname = Path.GetFileNameWithoutExtension(mFtDir);
@@ -937,7 +941,8 @@ namespace G91.Mouse
                         InBuffer[2] = 1;
                         InBuffer[3] = System.Convert.ToByte(i22);
                         // Convert.ToByte throws for text that is not a number from 0 to 255. The
-                        // empty catch below then ends the apply without the success message.
+                        // catch below then ends the apply and shows the error instead of the
+                        // success message.
                         InBuffer[4] = System.Convert.ToByte(strlist[i22]);
                         // Only a key code of 0xff carries the paired value from entry 1, at the
                         // same position, in byte 5.
@@ -977,8 +982,10 @@ namespace G91.Mouse
                     m.ShowDialog();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                this.issend = false;
+                MessageBox.Show(ex.ToString());
             }
         }
 
