@@ -13,5 +13,5 @@ if [ -z "${DISPLAY:-}" ]; then
   trayer --edge top --align right --widthtype pixel --width 100 --heighttype pixel --height 32 & pids="$pids $!"
 fi
 mono "$root/stubs/VendorServers/bin/Debug/VendorServers.exe" 8091 & pids="$pids $!"
-cd "$root/002_G91/src/G91/bin/Debug"
+cd "$root/G91/src/G91/bin/Debug"
 G91_MOUSE=${G91_MOUSE:-attached} MONO_IOMAP=all mono G91.exe
