@@ -179,7 +179,16 @@ namespace G91.Tests
 
         private void Tick(object sender, EventArgs e)
         {
-            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            List<Form> open;
+            try
+            {
+                open = Application.OpenForms.Cast<Form>().ToList();
+            }
+            catch (InvalidOperationException)
+            {
+                return;//另一线程（如应用宏时的读线程）正在打开窗体，下一次再看
+            }
+            foreach (Form form in open)
             {
                 if (handled.Contains(form) || !form.Visible || form is Main || ignore(form))
                     continue;
