@@ -280,9 +280,9 @@ namespace G91
             {
                 DeviceInfo._findHidBll._myHid.OnDeviceChange(m);//设备状态 插拔鼠标
             }
-            // 0x465 equals 0x400 + 101, so this block and the one below see the same message. An
-            // lParam of 100 ends the process at once, before any page logic runs.
-            if (m.Msg == 0x465)//设备信息 发给自身消息体MSG_DEVICEINFO = WM_USER + 101,
+            // This block and the one below see the same message. An lParam of 100 ends the process
+            // at once, before any page logic runs.
+            if (m.Msg == HIDCommonClass.MSG_DEVICEINFO)//设备信息 发给自身消息体MSG_DEVICEINFO = WM_USER + 101,
             {
                 if (m.LParam.ToInt32() == 100)
                 {
@@ -291,7 +291,7 @@ namespace G91
             }
             #region 处理相关设备的信息
             //消息码和消息体mi.WM_DEVICESTATE + 2, mi.MSG_MOUSESTATE
-            if (m.Msg == (0x400 + 101))
+            if (m.Msg == HIDCommonClass.MSG_DEVICEINFO)
             {
 
 
