@@ -103,19 +103,18 @@ namespace MG400BLL
         public byte KeyValueToCode(byte tem)
         {
             byte temm = 0;
-            int tem1 = 0;
 
             // Letters A..Z (0x41..0x5a) become usage 0x04..0x1d, for example 'A' 0x41 - 0x3D =
             // 0x04. The digits 1..9 (0x31..0x39) become 0x1E..0x26, and F1..F12 (0x70..0x7b)
             // become 0x3A..0x45.
             if (tem >= 0x41 && tem <= 0x5a)
-                return temm = Convert.ToByte(tem - 0x3D);
+                return Convert.ToByte(tem - 0x3D);
 
             else if (tem >= 0x31 && tem <= 0x39)
-                return temm = Convert.ToByte(tem - 0x13);
+                return Convert.ToByte(tem - 0x13);
 
             else if (tem >= 0x70 && tem <= 0x7b)
-                return temm = Convert.ToByte(tem - 0x36);
+                return Convert.ToByte(tem - 0x36);
 
             else
             {
@@ -178,7 +177,6 @@ namespace MG400BLL
                     // key".
                     default: break;
                 }
-                tem1 |= temm;
                 return temm;
             }
         }
@@ -205,16 +203,15 @@ namespace MG400BLL
         public static int mapkey(byte tem)
         {
             byte temm = 0;
-            int tem1 = 0;
 
             if (tem >= 0x41 && tem <= 0x5a)
-                return temm = Convert.ToByte(tem - 0x3D);
+                return Convert.ToByte(tem - 0x3D);
 
             else if (tem >= 0x31 && tem <= 0x39)
-                return temm = Convert.ToByte(tem - 0x13);
+                return Convert.ToByte(tem - 0x13);
 
             else if (tem >= 0x70 && tem <= 0x7b)
-                return temm = Convert.ToByte(tem - 0x36);
+                return Convert.ToByte(tem - 0x36);
 
             else
             {
@@ -271,24 +268,22 @@ namespace MG400BLL
                     case 0xBF: temm = 0x38; break;//0x3f// /
                     default: break;
                 }
-                tem1 |= temm;
                 return temm;
             }
         }
         public static int Dekey(int tem)//对存储出来的convert code 解码，出来code不为usb_hid的
         {
             byte temm = 0;
-            int tem1 = 0;
 
             // This reverses the range arithmetic in mapkey: usage 0x04..0x1d plus 0x3D gives the
             // letter keys 0x41..0x5a, 0x1E..0x26 plus 0x13 gives the digits 0x31..0x39, and
             // 0x3a..0x45 plus 0x36 gives F1..F12 (0x70..0x7b).
             if (tem >= 0x04 && tem <= 0x1d)
-                return temm = Convert.ToByte(tem + 0x3D);
+                return Convert.ToByte(tem + 0x3D);
             else if (tem >= 0x1E && tem <= 0x26)
-                return temm = Convert.ToByte(tem + 0x13);
+                return Convert.ToByte(tem + 0x13);
             else if (tem >= 0x3a && tem <= 0x45)
-                return temm = Convert.ToByte(tem + 0x36);
+                return Convert.ToByte(tem + 0x36);
             else
             {
                 switch (tem)
@@ -350,7 +345,6 @@ namespace MG400BLL
                     // OverflowException for values above 255 or below 0.
                     default: temm = Convert.ToByte(tem); break;
                 }
-                tem1 |= temm;
                 return temm;
             }
         }
@@ -379,17 +373,17 @@ namespace MG400BLL
             if (Ucode >= 0x04 && Ucode <= 0x1d)
             {
                 tempKey = (Keys)(Ucode + 0x3D);
-                return temp = tempKey.ToString();
+                return tempKey.ToString();
             }
             else if (Ucode >= 0x3a && Ucode <= 0x45)
             {
                 tempKey = (Keys)(Ucode + 0x36);
-                return temp = tempKey.ToString();
+                return tempKey.ToString();
             }
             else if (Ucode >= 0x1e && Ucode <= 0x26)
             {
                 tempKey = (Keys)(Ucode + 0x13);
-                return temp = tempKey.ToString();
+                return tempKey.ToString();
             }
             else if (Ucode >= 0x59 && Ucode <= 0x61)
             {
@@ -397,7 +391,7 @@ namespace MG400BLL
                 // NumPad1..NumPad9 by adding 8, for example 0x59 + 8 = 0x61 (NumPad1). Keypad 0
                 // (0x62) falls outside this range and gets no name.
                 tempKey = (Keys)(Ucode + 0x8);
-                return temp = tempKey.ToString();
+                return tempKey.ToString();
             }
             else
             {
@@ -639,7 +633,7 @@ namespace MG400BLL
                     {
                         // Any lookup failure, such as an ID out of table range or a missing
                         // dictionary key, is caught, and "No Fuction" is returned instead.
-                        CombinedString = KeyCodeIndex.myDictionary[(int)(KeyCodeIndex.keycode_table[(int)(entity._myUsbKeyBoardCmd.NormalKey)])];
+                        CombinedString = KeyCodeIndex.myDictionary[KeyCodeIndex.keycode_table[entity._myUsbKeyBoardCmd.NormalKey]];
                     }
                     if (entity._myUsbKeyBoardCmd.ID == 0xfd)
                     {
@@ -652,7 +646,7 @@ namespace MG400BLL
                     // front of the key name.
                     if (entity._myUsbKeyBoardCmd.ID > 0 && entity._myUsbKeyBoardCmd.ID < 128)
                     {
-                        CombinedString = SpecilaCodeTotext(entity._myUsbKeyBoardCmd.SpecialKey) + KeyCodeIndex.myDictionary[(int)(KeyCodeIndex.keycode_table[entity._myUsbKeyBoardCmd.ID - 1])];
+                        CombinedString = SpecilaCodeTotext(entity._myUsbKeyBoardCmd.SpecialKey) + KeyCodeIndex.myDictionary[KeyCodeIndex.keycode_table[entity._myUsbKeyBoardCmd.ID - 1]];
                     }
                 }
 
@@ -660,7 +654,7 @@ namespace MG400BLL
                 {
                     if (entity._myRFKeyBoardCmd.ID == 0xfe)
                     {
-                        CombinedString = KeyCodeIndex.myDictionary[(int)(KeyCodeIndex.keycode_table[(int)(entity._myRFKeyBoardCmd.NormalKey)])];
+                        CombinedString = KeyCodeIndex.myDictionary[KeyCodeIndex.keycode_table[entity._myRFKeyBoardCmd.NormalKey]];
                     }
                     if (entity._myRFKeyBoardCmd.ID == 0xfd)
                     {
@@ -669,7 +663,7 @@ namespace MG400BLL
                     }
                     if (entity._myRFKeyBoardCmd.ID > 0 && entity._myRFKeyBoardCmd.ID < 128)
                     {
-                        CombinedString = SpecilaCodeTotext(entity._myRFKeyBoardCmd.SpecialKey) + KeyCodeIndex.myDictionary[(int)(KeyCodeIndex.keycode_table[entity._myRFKeyBoardCmd.ID - 1])];
+                        CombinedString = SpecilaCodeTotext(entity._myRFKeyBoardCmd.SpecialKey) + KeyCodeIndex.myDictionary[KeyCodeIndex.keycode_table[entity._myRFKeyBoardCmd.ID - 1]];
                     }
                 }
             }
@@ -691,7 +685,7 @@ namespace MG400BLL
             {
                 if (entity.USBID == 0xfe)//这个组合键存储的是键盘普通键值
                 {
-                    CombinedString = KeyCodeIndex.myDictionary[(int)(entity.USBNormal_key)];
+                    CombinedString = KeyCodeIndex.myDictionary[entity.USBNormal_key];
                 }
                 if (entity.USBID == 0xfd)//这个组合键存储的是键盘修饰键
                 {
@@ -702,7 +696,7 @@ namespace MG400BLL
                     }
                     else
                     {
-                        CombinedString = SpecilaCodeTotext(entity.USBSpecial_key) + KeyCodeIndex.myDictionary[(int)(entity.USBNormal_key)];
+                        CombinedString = SpecilaCodeTotext(entity.USBSpecial_key) + KeyCodeIndex.myDictionary[entity.USBNormal_key];
                     }
                 }
             }
@@ -711,7 +705,7 @@ namespace MG400BLL
             {
                 if (entity.RFID == 0xfe)
                 {
-                    CombinedString = KeyCodeIndex.myDictionary[(int)(entity.RFNormal_key)];
+                    CombinedString = KeyCodeIndex.myDictionary[entity.RFNormal_key];
                 }
                 if (entity.RFID == 0xfd)
                 {
@@ -724,7 +718,7 @@ namespace MG400BLL
                     }
                     else
                     {
-                        CombinedString = SpecilaCodeTotext(entity.RFSpecial_key) + KeyCodeIndex.myDictionary[(int)(entity.RFNormal_key)];
+                        CombinedString = SpecilaCodeTotext(entity.RFSpecial_key) + KeyCodeIndex.myDictionary[entity.RFNormal_key];
                     }
                 }
             }
@@ -734,8 +728,7 @@ namespace MG400BLL
         //根据国家设置修饰键名称
         public void LoadLanToSpicalText(string myLan)
         {
-            string name = myLan;
-            switch (name)
+            switch (myLan)
             {
                 case "Chinese":
                     LCtrlText = "左Ctrl+";
@@ -825,18 +818,12 @@ namespace MG400BLL
             // IndexOutOfRangeException.
             byte[] temp = new byte[30];
             string str = text.Trim();
-            string chinastrhex = "";
-            string chinastrdec = "";
             if (!string.IsNullOrEmpty(str))
             {
                 for (int i = 0; i < str.Length; i++)
                 {
-                    char[] chae = new char[2];
-                    chae[1] = str[i];
-                    chinastrhex = ((int)(chae[1])).ToString("x");
-                    chinastrdec = ((int)(chae[1])).ToString();
-                    temp[i * 2] = (byte)(Convert.ToInt32(chinastrdec) >> 8);
-                    temp[i * 2 + 1] = (byte)(Convert.ToInt32(chinastrdec));
+                    temp[i * 2] = (byte)(str[i] >> 8);
+                    temp[i * 2 + 1] = (byte)str[i];
                 }
             }
             return temp;

@@ -159,13 +159,12 @@ namespace FL600
             foreach (XmlNode xn in root.ChildNodes)
             {
                 model = new MessageEntity();
-                model.MessageID = xn.SelectSingleNode("MessageID").InnerText.ToString();
-                model.MessageType = xn.SelectSingleNode("MessageType").InnerText.ToString();
-                model.MessageTitle = xn.SelectSingleNode("MessageTitle").InnerText.ToString();
-                model.MessageContent =xn.SelectSingleNode("MessageContent").InnerText.ToString();
-                model.ReceviceTime = xn.SelectSingleNode("ReceviceTime").InnerText.ToString();
-                model.MessageUrl = xn.SelectSingleNode("MessageUrl").InnerText.ToString();
-                model.MessageType = xn.SelectSingleNode("MessageType").InnerText.ToString();
+                model.MessageID = xn.SelectSingleNode("MessageID").InnerText;
+                model.MessageType = xn.SelectSingleNode("MessageType").InnerText;
+                model.MessageTitle = xn.SelectSingleNode("MessageTitle").InnerText;
+                model.MessageContent =xn.SelectSingleNode("MessageContent").InnerText;
+                model.ReceviceTime = xn.SelectSingleNode("ReceviceTime").InnerText;
+                model.MessageUrl = xn.SelectSingleNode("MessageUrl").InnerText;
                 model.MessageBase64Img =xn.SelectSingleNode("MessageBase64Img").InnerText;
                 listEntity.Insert(0, model);
             }
@@ -270,9 +269,9 @@ namespace FL600
                 List<string> info = (List<string>)mt.Invoke(instance, null);
                 // The last entry must be non-empty, and the entry before it must be "1", before
                 // the version check runs.
-                if (info.Count > 0 && (!string.IsNullOrEmpty(info[info.Count - 1].ToString())))
+                if (info.Count > 0 && (!string.IsNullOrEmpty(info[info.Count - 1])))
                 {
-                    if (info[info.Count - 2].ToString() == "1")
+                    if (info[info.Count - 2] == "1")
                     {
 
                         object value;

@@ -144,9 +144,6 @@ namespace G91
         /// </summary>
         private void InitFile()
         {
-            StringBuilder tmpFolderDir = new StringBuilder(myxml.XMLFolderDir);
-            StringBuilder tmpLanFolderDir = new StringBuilder(myxml.LanFolderDir);
-            StringBuilder tmpUpdateFolderDir = new StringBuilder(myxml.UpdateFolderDir);
             // On newer systems the files are copied into per-user folders. Config and update files
             // are copied only when their folder is missing, so existing user edits survive. The
             // language folder is recopied on every start in both branches.
@@ -156,24 +153,24 @@ namespace G91
                 if (!Directory.Exists(tmp_sXmlFolderDir))//农户文件夹不存在，创建
                 {
                     Directory.CreateDirectory(tmp_sXmlFolderDir);
-                    myxml.CopyFolder(tmpFolderDir.ToString(), tmp_sXmlFolderDir);
+                    myxml.CopyFolder(myxml.XMLFolderDir, tmp_sXmlFolderDir);
                 }
                 string tmp_sLanFolderDir = myxml.UserLanFolderDir;//高版本系统中lan文件夹路径
                 if (!Directory.Exists(tmp_sLanFolderDir))//农户文件夹不存在，创建
                 {
                     Directory.CreateDirectory(tmp_sLanFolderDir);
-                    myxml.CopyFolder(tmpLanFolderDir.ToString(), tmp_sLanFolderDir);
+                    myxml.CopyFolder(myxml.LanFolderDir, tmp_sLanFolderDir);
                 }
                 else
                 {
                     Directory.CreateDirectory(tmp_sLanFolderDir);
-                    myxml.CopyFolder(tmpLanFolderDir.ToString(), tmp_sLanFolderDir);
+                    myxml.CopyFolder(myxml.LanFolderDir, tmp_sLanFolderDir);
                 }
                 string tmp_sUpdateFolderDir = myxml.UserUpdateFolderDir;
                 if (!Directory.Exists(tmp_sUpdateFolderDir))//更新文件夹不存在，创建
                 {
                     Directory.CreateDirectory(tmp_sUpdateFolderDir);
-                    myxml.CopyFolder(tmpUpdateFolderDir.ToString(), tmp_sUpdateFolderDir);
+                    myxml.CopyFolder(myxml.UpdateFolderDir, tmp_sUpdateFolderDir);
                 }
                 DeviceInfo.m_sXmlFolderDir = myxml.UserXMLFolderDir;
                 DeviceInfo.m_sLanFolderDir = myxml.UserLanFolderDir;
@@ -185,9 +182,9 @@ namespace G91
             {
                 // Older systems use the install folders directly. Only the XML folder is created
                 // here; the language and update folders must already exist.
-                if (!Directory.Exists(tmpFolderDir.ToString()))
+                if (!Directory.Exists(myxml.XMLFolderDir))
                 {
-                    Directory.CreateDirectory(tmpFolderDir.ToString());//替代if(不存在){创建}
+                    Directory.CreateDirectory(myxml.XMLFolderDir);//替代if(不存在){创建}
                 }
                 DeviceInfo.m_sXmlFolderDir = myxml.XMLFolderDir;//XML
                 DeviceInfo.m_sLanFolderDir = myxml.LanFolderDir;//Lan
@@ -201,8 +198,7 @@ namespace G91
             isDefaultState = myxml.CreateConfigXML(DeviceInfo.m_sDefaultConfigFileDir);
             if (!isDefaultState)
             {
-                ArrayList detailArray = new ArrayList();
-                detailArray = InitConfigArray(tmpname);
+                ArrayList detailArray = InitConfigArray(tmpname);
                 int cnt = detailArray.Count;
                 string[] details = new string[cnt];
                 for (int i = 0; i < cnt; i++)

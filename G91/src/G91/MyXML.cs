@@ -312,13 +312,11 @@ namespace G91
             CreateMenu.Load(XMLFilePath);
             ArrayList KeyBoardIndex = new ArrayList();
             XmlNode nodeRecord = CreateMenu.SelectSingleNode("//KeyBoardIndex");
-            string innerText;
             // Values are returned as strings in document order. A file without KeyBoardIndex
             // throws.
             foreach (XmlNode subNode in nodeRecord.ChildNodes)
             {
-                 innerText = subNode.InnerText;
-                 KeyBoardIndex.Add(innerText);
+                 KeyBoardIndex.Add(subNode.InnerText);
             }
             return KeyBoardIndex;
         }
@@ -504,18 +502,18 @@ namespace G91
             xmlDoc.Save(Path);
         }
 
-        public string DataBaseFileDir = Application.StartupPath.ToString() + "\\DataFile\\XMLFile\\DataBase.xml";
+        public string DataBaseFileDir = Application.StartupPath + "\\DataFile\\XMLFile\\DataBase.xml";
         public string UserDataBaseFileDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\G91Driver\\XMLFile\\DataBase.xml";
              
         public List<MacroSend> list = new List<MacroSend>();
         public List<string> liConfigName = new List<string>();
         public List<string> liConfigApp = new List<string>();
 
-        public string XMLFolderDir = Application.StartupPath.ToString() + "\\DataFile\\XMLFile";
+        public string XMLFolderDir = Application.StartupPath + "\\DataFile\\XMLFile";
         public string UserXMLFolderDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\G91Driver\\XMLFile";
-        public string LanFolderDir = Application.StartupPath.ToString() + "\\DataFile\\LanguageFile";
+        public string LanFolderDir = Application.StartupPath + "\\DataFile\\LanguageFile";
         public string UserLanFolderDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\G91Driver\\LanguageFile";
-        public string UpdateFolderDir = Application.StartupPath.ToString() + "\\DataFile\\UpdateFile";
+        public string UpdateFolderDir = Application.StartupPath + "\\DataFile\\UpdateFile";
         public string UserUpdateFolderDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\G91Driver\\UpdateFile";
         /// <summary>
         /// Static, so every instance shares the loaded interface texts.
@@ -674,8 +672,7 @@ namespace G91
             XmlNode nodeRecord = readxml.SelectSingleNode("//NewsTaskList");
             foreach (XmlNode subnode in nodeRecord.ChildNodes)
             {
-                XmlNode newsNode = (XmlNode)subnode;
-                TaskID = newsNode.Attributes["TaskID"].Value;
+                TaskID = subnode.Attributes["TaskID"].Value;
             }
 
             string url = readxml.SelectSingleNode("//HttpURLAddress").Attributes["URL"].Value;
@@ -718,10 +715,9 @@ namespace G91
                 nodeRecord = readxml.SelectSingleNode("//NewsTaskList");
                 foreach (XmlNode subnode in nodeRecord.ChildNodes)
                 {
-                    XmlNode newsNode = (XmlNode)subnode;
                     // Every task entry takes the new ID, so the next check treats this task as
                     // already seen.
-                    newsNode.Attributes["TaskID"].Value = ServerDriver.TaskID.ToString();
+                    subnode.Attributes["TaskID"].Value = ServerDriver.TaskID.ToString();
                 }
                 //存历史
                 XmlElement NewsHistory = readxml.CreateElement("NewsHistory");
@@ -729,19 +725,19 @@ namespace G91
                 MessageID.InnerText = ServerDriver.TaskID.ToString();
                 NewsHistory.AppendChild(MessageID);
                 MessageID = readxml.CreateElement("MessageType");
-                MessageID.InnerText = ServerDriver.TaskType.ToString();
+                MessageID.InnerText = ServerDriver.TaskType;
                 NewsHistory.AppendChild(MessageID);
                 MessageID = readxml.CreateElement("MessageTitle");
-                MessageID.InnerText = ServerDriver.title.ToString();
+                MessageID.InnerText = ServerDriver.title;
                 NewsHistory.AppendChild(MessageID);
                 MessageID = readxml.CreateElement("ReceviceTime");
                 MessageID.InnerText = DateTime.Now.ToString();
                 NewsHistory.AppendChild(MessageID);
                 MessageID = readxml.CreateElement("MessageContent");
-                MessageID.InnerText = ServerDriver.content.ToString();
+                MessageID.InnerText = ServerDriver.content;
                 NewsHistory.AppendChild(MessageID);
                 MessageID = readxml.CreateElement("MessageUrl");
-                MessageID.InnerText = ServerDriver.linkUrl.ToString();
+                MessageID.InnerText = ServerDriver.linkUrl;
                 NewsHistory.AppendChild(MessageID);
                 MessageID = readxml.CreateElement("MessageBase64Img");
                 if (ServerDriver.img != null)
@@ -786,8 +782,8 @@ namespace G91
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.Load(Application.StartupPath + "//DataFile//UpdateFile//TaskNews.xml");
-                string uriString = xmlDoc.SelectSingleNode("//GetIpUrl").Attributes["value"].Value.ToString();
-                far = xmlDoc.SelectSingleNode("//postIP1").Attributes["value"].Value.ToString();
+                string uriString = xmlDoc.SelectSingleNode("//GetIpUrl").Attributes["value"].Value;
+                far = xmlDoc.SelectSingleNode("//postIP1").Attributes["value"].Value;
                 if (!CheckUrlIsExists(uriString))
                 {
                     return;
@@ -836,10 +832,10 @@ namespace G91
             {
                 // Both codes are looked up by enum member name. Any failure leaves them unset and
                 // the report is still sent without them.
-                ProvinceCode pc = (ProvinceCode)Enum.Parse(typeof(ProvinceCode), city.ToString());
+                ProvinceCode pc = (ProvinceCode)Enum.Parse(typeof(ProvinceCode), city);
            
                  cust.provinceCode = ((int)pc).ToString();
-                 CityCode cc = (CityCode)Enum.Parse(typeof(CityCode), address.ToString());
+                 CityCode cc = (CityCode)Enum.Parse(typeof(CityCode), address);
                  cust.cityCode =  ((int)cc).ToString();
               
             }
@@ -848,12 +844,11 @@ namespace G91
             // If the first block failed before far was read, far is still empty, the URL check
             // below fails and nothing is posted.
             string xml = BuildXml(cust);
-            string url = far;
-            if (!CheckUrlIsExists(url))
+            if (!CheckUrlIsExists(far))
             {
                 return;
             }
-            string retStr = OpenReadWithHttp(url, xml, "utf-8");
+            OpenReadWithHttp(far, xml, "utf-8");
         }
 
         ///<summary>
@@ -1371,9 +1366,8 @@ namespace G91
         /// <returns></returns>
         public static bool IsConnectInternet()
         {
-            int flag = 0;
             // Only the returned state is used; the flags value is not read back.
-            return InternetGetConnectedState(flag, 0);
+            return InternetGetConnectedState(0, 0);
         }
     }
 }

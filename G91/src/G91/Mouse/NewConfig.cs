@@ -489,7 +489,6 @@ namespace G91.Mouse
                             String dir = DeviceInfo.m_sXmlFolderDir + "\\" + tag + ".xml";
                             File.Delete(dir);
                             UpdateList();
-                            int i = this.ConfigList.SelectedIndex - 1;
                             this.ConfigList.Items.Remove(this.ConfigList.SelectedItem);
                             this.ConfigList.Invalidate();
                             this.ConfigList.SelectedIndex = this.ConfigList.Items.Count - 1;
@@ -802,8 +801,7 @@ namespace G91.Mouse
                 {
                     str = "0" + str;
                 }
-                string str1;
-                str1 = str + str2;
+                string str1 = str + str2;
 
                 if (str1 != "0000")
                 {
@@ -928,11 +926,11 @@ namespace G91.Mouse
                     i = 0;
                     Byte[] InBuffer = new Byte[65];
 
-                    string[] strlist = myxmlApp.liConfigApp[0].ToString().Trim().Split(' ');
-                    string[] strlist1 = myxmlApp.liConfigApp[1].ToString().Trim().Split(' ');
-                    string[] strlist2 = myxmlApp.liConfigApp[2].ToString().Trim().Split(' ');
-                    string M16 = myxmlApp.liConfigApp[3].ToString();
-                    string M17 = myxmlApp.liConfigApp[4].ToString();
+                    string[] strlist = myxmlApp.liConfigApp[0].Trim().Split(' ');
+                    string[] strlist1 = myxmlApp.liConfigApp[1].Trim().Split(' ');
+                    string[] strlist2 = myxmlApp.liConfigApp[2].Trim().Split(' ');
+                    string M16 = myxmlApp.liConfigApp[3];
+                    string M17 = myxmlApp.liConfigApp[4];
                     //摇轮键
                     for (int i22 = 0; i22 < strlist.Length; i22++)
                     {
