@@ -209,21 +209,21 @@ namespace G91.Tests
             WriteProfile("two", 4, "m", 100);
             NewConfig config = Open();
             HIDCommonClass hid = DeviceInfo._findHidBll._myHid;
-            hid.down_event -= config.Domw;
+            hid.down_event -= config.MacroDownload;
             MyXML app = (MyXML)Field(config, "myxmlApp");
             app.SendAppConfigMacro(Path("two"));
             config.GetType().GetField("issend", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(config, true);
             hid.End = true;
             config.MacroPowercheck();
             Assert.True(Wait(() => !hid.End));
-            config.Domw();
+            config.MacroDownload();
             Assert.True(Wait(() => hid.LastAccessMouse == hid.DataAccessMouse + 59));
             hid.LastAccessMouse -= 1;
-            config.Domw();
+            config.MacroDownload();
             Assert.Single(G91Mouse.Device.Received, r => r[1] == 0x02);
             // 地址对上时补发的正是没发出去的那一块
             hid.LastAccessMouse += 1;
-            config.Domw();
+            config.MacroDownload();
             Assert.Equal(new[] { hid.DataAccessMouse, hid.DataAccessMouse + 59 },
                 G91Mouse.Device.Received.Where(r => r[1] == 0x02).Select(r => (r[3] << 8) | r[4]));
         }

@@ -41,7 +41,7 @@ namespace G91.Mouse
         private int MacroNum;
         private int MacroCount;
         /// <summary>
-        /// Set while an apply is in progress, and checked by Domw on every device event.
+        /// Set while an apply is in progress, and checked by MacroDownload on every device event.
         /// </summary>
         private bool issend = false;
         private bool CanSend = false;
@@ -53,7 +53,7 @@ namespace G91.Mouse
         /// <summary>
         /// Index into myxmlApp.list of the macro being downloaded.
         /// </summary>
-        private int i = 0;
+        private int macroIndex = 0;
 
         protected override void Dispose(bool disposing)
         {
@@ -319,10 +319,10 @@ namespace G91.Mouse
 
         private void NewConfig_Load(object sender, EventArgs e)
         {
-            // The handler is removed and then added, so reloading the form never leaves Domw
+            // The handler is removed and then added, so reloading the form never leaves MacroDownload
             // attached twice.
-            DeviceInfo._findHidBll._myHid.down_event -= Domw;
-            DeviceInfo._findHidBll._myHid.down_event += Domw;
+            DeviceInfo._findHidBll._myHid.down_event -= MacroDownload;
+            DeviceInfo._findHidBll._myHid.down_event += MacroDownload;
             this.LoadFile();
         }
 
@@ -330,14 +330,14 @@ namespace G91.Mouse
         {
             // FileList.ini holds one profile name per line in UTF-16. A missing file makes the
             // StreamReader constructor throw.
-            StreamReader huanban_file = new StreamReader(DeviceInfo.m_sXmlFolderDir + "\\FileList.ini", System.Text.Encoding.Unicode);
+            StreamReader fileListReader = new StreamReader(DeviceInfo.m_sXmlFolderDir + "\\FileList.ini", System.Text.Encoding.Unicode);
             List<string> list_title_name = new List<string>();
             string list_content = "";
-            while ((list_content = huanban_file.ReadLine()) != null)
+            while ((list_content = fileListReader.ReadLine()) != null)
             {
                 list_title_name.Add(list_content);
             }
-            huanban_file.Close();
+            fileListReader.Close();
             return list_title_name;
         }
 
@@ -440,9 +440,9 @@ namespace G91.Mouse
             for (int j = 0; j < myConfigNameList.Count + 1; j++)
             {
                 tittle = "配置_" + strm.ToString();
-                foreach (var VARIABLE in myConfigNameList)
+                foreach (var name in myConfigNameList)
                 {
-                    if (VARIABLE == tittle)
+                    if (name == tittle)
                     {
                         st = true;
                     }
@@ -517,9 +517,9 @@ namespace G91.Mouse
         public void UpdateList()
         {
             File.Delete(DeviceInfo.m_sXmlFolderDir + "\\FileList.ini");
-            foreach (var VARIABLE in myConfigNameList)
+            foreach (var name in myConfigNameList)
             {
-                DeleProfile(VARIABLE);
+                AppendProfile(name);
             }
         }
 
@@ -527,7 +527,7 @@ namespace G91.Mouse
         /// FileMode.Append creates the file when it does not exist, so the first name after the
         /// delete starts a new file.
         /// </summary>
-        public void DeleProfile(string txt)
+        public void AppendProfile(string txt)
         {
             FileStream file = new FileStream(DeviceInfo.m_sXmlFolderDir + "\\FileList.ini", FileMode.Append, FileAccess.Write);
             StreamWriter sw = new StreamWriter(file, Encoding.Unicode);
@@ -579,7 +579,7 @@ namespace G91.Mouse
         /// <summary>
         /// The order matters. The chosen profile is recorded as current, its settings and macro
         /// list are loaded into myxmlApp, the device's info and macros are cleared, and then
-        /// MacroPowercheck starts the download that Domw continues. A profile already marked as
+        /// MacroPowercheck starts the download that MacroDownload continues. A profile already marked as
         /// active is not sent again.
         /// </summary>
         private void btnok_MouseClick(object sender, MouseEventArgs e)
@@ -590,10 +590,10 @@ namespace G91.Mouse
                 {
                     if (!(ConfigList.SelectedItem as ListBoxItem).CheckImage)
                     {
-                        // The per-apply state is reset before anything is sent, because Domw and
+                        // The per-apply state is reset before anything is sent, because MacroDownload and
                         // MacroPowercheck read these fields on each device event.
                         this.issend = true;
-                        this.i = 0;
+                        this.macroIndex = 0;
                         this.offset = 0;
                         this.rec_addr = 0;
                         string configname = (this.ConfigList.SelectedItem as ListBoxItem).Title;
@@ -661,10 +661,10 @@ namespace G91.Mouse
 
         /// <summary>
         /// Runs once per device down_event while issend is set, and sends one chunk of the current
-        /// macro each time. The macro index is i, and offset counts the bytes of that macro already
-        /// handed out.
+        /// macro each time. The macro index is macroIndex, and offset counts the bytes of that macro
+        /// already handed out.
         /// </summary>
-        public void Domw()
+        public void MacroDownload()
         {
             try
             {
@@ -672,7 +672,7 @@ namespace G91.Mouse
                 {
                     if (myxmlApp.list.Count > 0)
                     {
-                        if (this.i < myxmlApp.list.Count)
+                        if (this.macroIndex < myxmlApp.list.Count)
                         {
                             int addr = 0;
                             Byte[] InBuffer = new Byte[65];
@@ -680,15 +680,15 @@ namespace G91.Mouse
                             //找宏起始地址,写宏
                             InBuffer[0] = 0x00;
                             InBuffer[1] = 0x02;
-                            InBuffer[2] = System.Convert.ToByte(myxmlApp.list[i].ID);
+                            InBuffer[2] = System.Convert.ToByte(myxmlApp.list[macroIndex].ID);
 
                             int i21 = 0;
                             Byte[] data = new Byte[30];
-                            for (int i2 = 1; i2 + 1 < myxmlApp.list[i]._mydata.Count; i2++)
+                            for (int i2 = 1; i2 + 1 < myxmlApp.list[macroIndex]._mydata.Count; i2++)
                             {
                                 if (i2 < 30)
                                 {
-                                    data[i21] = System.Convert.ToByte(myxmlApp.list[i]._mydata[i2 + 1]);
+                                    data[i21] = System.Convert.ToByte(myxmlApp.list[macroIndex]._mydata[i2 + 1]);
                                     i21 = i21 + 1;
                                 }
                             }
@@ -706,10 +706,10 @@ namespace G91.Mouse
                             // report exactly. For a 130-byte macro the lengths are 59, 59, 12 and
                             // then 0. A macro of exactly 118 bytes gets 59, 59 and then 0, so a
                             // zero-length packet always closes each macro.
-                            if (offset + 59 > myxmlApp.list[i]._mydata.Count)
+                            if (offset + 59 > myxmlApp.list[macroIndex]._mydata.Count)
                             {
 
-                                InBuffer[5] = (byte)((myxmlApp.list[i]._mydata.Count) - (offset));
+                                InBuffer[5] = (byte)((myxmlApp.list[macroIndex]._mydata.Count) - (offset));
                             }
                             else
                             {
@@ -718,7 +718,7 @@ namespace G91.Mouse
 
                             for (int mylength = 0; mylength < InBuffer[5]; mylength++)
                             {
-                                InBuffer[6 + mylength] = (byte)System.Convert.ToInt16(myxmlApp.list[i]._mydata[(mylength) + offset]);
+                                InBuffer[6 + mylength] = (byte)System.Convert.ToInt16(myxmlApp.list[macroIndex]._mydata[(mylength) + offset]);
                             }
 
                             // The target address is the macro's base address plus the bytes
@@ -736,15 +736,15 @@ namespace G91.Mouse
                             if (addr == rec_addr)
                             {
                                 bool m = DeviceInfo._findHidBll._myHid.SendToDevice64(InBuffer, false, 1);
-                                srrr("应用" + m + "宏下载", InBuffer);
+                                DebugPacket("应用" + m + "宏下载", InBuffer);
                                 // A zero-length packet marks the end of the current macro. The
                                 // index moves to the next macro, and MacroPowercheck either
                                 // announces that macro or, once all are done, sends the mapping
                                 // and sensitivity.
                                 if (InBuffer[5] == 0)
                                 {
-                                    System.Diagnostics.Debug.WriteLine("发送第" + i + "组");
-                                    this.i = this.i + 1;
+                                    System.Diagnostics.Debug.WriteLine("发送第" + macroIndex + "组");
+                                    this.macroIndex = this.macroIndex + 1;
                                     DeviceInfo._findHidBll._myHid.End = true;
 
                                     Thread.Sleep(50);
@@ -770,14 +770,14 @@ namespace G91.Mouse
         /// <summary>
         /// Writes each byte as a decimal number followed by a space to the debug output.
         /// </summary>
-        public void srrr(string stred, Byte[] outs)
+        public void DebugPacket(string title, Byte[] outs)
         {
-            string sssss = string.Empty;
-            for (int ss = 0; ss < outs.Length; ss++)
+            string bytes = string.Empty;
+            for (int n = 0; n < outs.Length; n++)
             {
-                sssss = sssss + outs[ss] + " ";
+                bytes = bytes + outs[n] + " ";
             }
-            System.Diagnostics.Debug.WriteLine(stred + ":" + sssss);
+            System.Diagnostics.Debug.WriteLine(title + ":" + bytes);
         }
 
         /// <summary>
@@ -820,10 +820,10 @@ namespace G91.Mouse
             string mFtName = string.Empty;
             string mFtname = string.Empty;
             string mFtDir = string.Empty;
-            SaveFileDialog mOpenFileDialog = new SaveFileDialog();
-            mOpenFileDialog.FileName = null;
-            mOpenFileDialog.Filter = "(*.xml)|*.xml";
-            mOpenFileDialog.RestoreDirectory = true;
+            SaveFileDialog mSaveFileDialog = new SaveFileDialog();
+            mSaveFileDialog.FileName = null;
+            mSaveFileDialog.Filter = "(*.xml)|*.xml";
+            mSaveFileDialog.RestoreDirectory = true;
             RecTag = true;
             // Removing the handlers before adding them keeps a single subscription when export is
             // clicked more than once.
@@ -835,12 +835,12 @@ namespace G91.Mouse
             // for the reading to finish when OK is pressed, then writes SaveDatalist.
             MacroNum = 0;
             SaveDatalist.Clear();
-            Thread thSleepSeconds = new Thread(loadMouseAllMacroData);
-            thSleepSeconds.Start();
-            if (mOpenFileDialog.ShowDialog() == DialogResult.OK)
+            Thread readMacroThread = new Thread(loadMouseAllMacroData);
+            readMacroThread.Start();
+            if (mSaveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                thSleepSeconds.Join();
-                mFtDir = mOpenFileDialog.FileName;
+                readMacroThread.Join();
+                mFtDir = mSaveFileDialog.FileName;
                 mFtName = Path.GetFileName(mFtDir);
                 mFtname = Path.GetFileNameWithoutExtension(mFtDir);
                 MyXML.SaveAllMouseData(mFtDir, KeyboardRelationList, SaveDatalist, _MainFormData.savexml(false));
@@ -894,11 +894,11 @@ namespace G91.Mouse
         {
             try
             {
-                if (i < this.myxmlApp.list.Count)
+                if (macroIndex < this.myxmlApp.list.Count)
                 {
                     // A macro whose ID converts to 0 sends nothing here and resets nothing, so the
                     // chain waits on it.
-                    if (System.Convert.ToByte(this.myxmlApp.list[this.i].ID) > 0)
+                    if (System.Convert.ToByte(this.myxmlApp.list[this.macroIndex].ID) > 0)
                     {
                         this.rec_addr = 0;
                         this.offset = 0;
@@ -906,15 +906,15 @@ namespace G91.Mouse
                         DeviceInfo._findHidBll._myHid.DataAccessMouse = 0;
                         // DataAccessMouse has just been zeroed, so the address is the data length
                         // plus 5. For example, 100 bytes of data gives 105, sent as 0x00, 0x69.
-                        int addr = (DeviceInfo._findHidBll._myHid.DataAccessMouse) + ((this.myxmlApp.list[this.i]._mydata.Count - 31) + 36);
+                        int addr = (DeviceInfo._findHidBll._myHid.DataAccessMouse) + ((this.myxmlApp.list[this.macroIndex]._mydata.Count - 31) + 36);
                         Byte[] InBuffer = new Byte[65];
                         InBuffer[1] = 1;
                         InBuffer[2] = 1;
-                        InBuffer[3] = System.Convert.ToByte(this.myxmlApp.list[this.i].ID);
+                        InBuffer[3] = System.Convert.ToByte(this.myxmlApp.list[this.macroIndex].ID);
                         InBuffer[4] = (byte)(addr >> 8);
                         InBuffer[5] = (byte)addr;
                         DeviceInfo._findHidBll._myHid.SendToDevice64(InBuffer, false, 1);
-                        srrr("True宏权限", InBuffer);
+                        DebugPacket("True宏权限", InBuffer);
                     }
                 }
                 else
@@ -923,7 +923,7 @@ namespace G91.Mouse
                     // of the profile goes out from liConfigApp. Entry 0 holds space-separated key
                     // codes, entry 1 holds the paired values, entry 2 holds four sensitivity
                     // values, and entries 3 and 4 hold single values.
-                    i = 0;
+                    macroIndex = 0;
                     Byte[] InBuffer = new Byte[65];
 
                     string[] strlist = myxmlApp.liConfigApp[0].Trim().Split(' ');
@@ -968,7 +968,7 @@ namespace G91.Mouse
                     InBuffer[8] = System.Convert.ToByte(M17);
                     DeviceInfo._findHidBll._myHid.SendToDevice64(InBuffer, false, 1);
 
-                    // Clearing issend stops Domw from sending anything further for this apply.
+                    // Clearing issend stops MacroDownload from sending anything further for this apply.
                     this.issend = false;
 
                     System.Threading.Thread.Sleep(100);
