@@ -28,14 +28,14 @@ namespace AutoUpdateServer
         {
             string address = string.Empty;
             string city = string.Empty;
-            string far = string.Empty;
+            string postUrl = string.Empty;
             CustomEntity cust = new CustomEntity();
             try
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.Load(Path.Combine(folder, "TaskNews.xml"));
                 string uriString = xmlDoc.SelectSingleNode("//GetIpUrl").Attributes["value"].Value;
-                far = xmlDoc.SelectSingleNode("//postIP1").Attributes["value"].Value;
+                postUrl = xmlDoc.SelectSingleNode("//postIP1").Attributes["value"].Value;
                 if (!CheckUrlIsExists(uriString))
                 {
                     return;
@@ -77,11 +77,11 @@ namespace AutoUpdateServer
             }
             catch (Exception)
             { }
-            if (!CheckUrlIsExists(far))
+            if (!CheckUrlIsExists(postUrl))
             {
                 return;
             }
-            OpenReadWithHttp(far, BuildXml(cust), "utf-8");
+            OpenReadWithHttp(postUrl, BuildXml(cust), "utf-8");
         }
 
         /// <summary>

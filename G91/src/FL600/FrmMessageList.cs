@@ -137,10 +137,10 @@ namespace FL600
         {
             string strCheckFile = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\G91Driver";
             string filestr = string.Empty;
-            MyXML g = new MyXML();
+            MyXML myxml = new MyXML();
             // The history file is under the roaming AppData folder on a high system version, and
             // under the program folder otherwise.
-            if (g.IsHighSystemVersion())
+            if (myxml.IsHighSystemVersion())
                 filestr = strCheckFile + "\\UpdateFile\\TaskNews.xml";
             else
                 filestr = AppDomain.CurrentDomain.BaseDirectory+"\\DataFile\\UpdateFile\\TaskNews.xml";

@@ -690,24 +690,24 @@ namespace G91
             readxml.LoadXml(retStr);
             XmlNamespaceManager ns = new XmlNamespaceManager(new XmlDocument().NameTable);
             ns.AddNamespace("v", "http://schemas.datacontract.org/2004/07/CommonEntity");
-            TaskEntity ServerDriver = new TaskEntity();
-            ServerDriver.TaskID = int.Parse(readxml.SelectSingleNode("//v:TaskID", ns).InnerText);
-            ServerDriver.title = readxml.SelectSingleNode("//v:title", ns).InnerText;
-            ServerDriver.content = readxml.SelectSingleNode("//v:content", ns).InnerText;
-            ServerDriver.linkUrl = readxml.SelectSingleNode("//v:linkUrl", ns).InnerText;
-            ServerDriver.Base64Img = readxml.SelectSingleNode("//v:Base64Img", ns).InnerText;
-            if (!string.IsNullOrEmpty(ServerDriver.Base64Img))
+            TaskEntity task = new TaskEntity();
+            task.TaskID = int.Parse(readxml.SelectSingleNode("//v:TaskID", ns).InnerText);
+            task.title = readxml.SelectSingleNode("//v:title", ns).InnerText;
+            task.content = readxml.SelectSingleNode("//v:content", ns).InnerText;
+            task.linkUrl = readxml.SelectSingleNode("//v:linkUrl", ns).InnerText;
+            task.Base64Img = readxml.SelectSingleNode("//v:Base64Img", ns).InnerText;
+            if (!string.IsNullOrEmpty(task.Base64Img))
             {
-                byte[] bitmapArray = Convert.FromBase64String(ServerDriver.Base64Img);
+                byte[] bitmapArray = Convert.FromBase64String(task.Base64Img);
                 MemoryStream memStream = new MemoryStream(bitmapArray);                
-                ServerDriver.img = Image.FromStream(memStream);
+                task.img = Image.FromStream(memStream);
             }
-            ServerDriver.TaskType = readxml.SelectSingleNode("//v:TaskType", ns).InnerText;
-            ServerDriver.creatTime = readxml.SelectSingleNode("//v:creatTime", ns).InnerText;
-            ServerDriver.MactchDriver = readxml.SelectSingleNode("//v:MactchDriver", ns).InnerText;
+            task.TaskType = readxml.SelectSingleNode("//v:TaskType", ns).InnerText;
+            task.creatTime = readxml.SelectSingleNode("//v:creatTime", ns).InnerText;
+            task.MactchDriver = readxml.SelectSingleNode("//v:MactchDriver", ns).InnerText;
             // TaskID holds the ID of the last child of NewsTaskList. If that list has no children
             // TaskID is still empty and int.Parse throws here.
-            if (int.Parse(TaskID) != ServerDriver.TaskID && (ServerDriver.MactchDriver == "全部" || ServerDriver.MactchDriver == "G91Driver"))
+            if (int.Parse(TaskID) != task.TaskID && (task.MactchDriver == "全部" || task.MactchDriver == "G91Driver"))
             {
                 //有了新任务-处理下
                 readxml = new XmlDocument();
@@ -717,40 +717,40 @@ namespace G91
                 {
                     // Every task entry takes the new ID, so the next check treats this task as
                     // already seen.
-                    subnode.Attributes["TaskID"].Value = ServerDriver.TaskID.ToString();
+                    subnode.Attributes["TaskID"].Value = task.TaskID.ToString();
                 }
                 //存历史
                 XmlElement NewsHistory = readxml.CreateElement("NewsHistory");
-                XmlElement MessageID = readxml.CreateElement("MessageID");
-                MessageID.InnerText = ServerDriver.TaskID.ToString();
-                NewsHistory.AppendChild(MessageID);
-                MessageID = readxml.CreateElement("MessageType");
-                MessageID.InnerText = ServerDriver.TaskType;
-                NewsHistory.AppendChild(MessageID);
-                MessageID = readxml.CreateElement("MessageTitle");
-                MessageID.InnerText = ServerDriver.title;
-                NewsHistory.AppendChild(MessageID);
-                MessageID = readxml.CreateElement("ReceviceTime");
-                MessageID.InnerText = DateTime.Now.ToString();
-                NewsHistory.AppendChild(MessageID);
-                MessageID = readxml.CreateElement("MessageContent");
-                MessageID.InnerText = ServerDriver.content;
-                NewsHistory.AppendChild(MessageID);
-                MessageID = readxml.CreateElement("MessageUrl");
-                MessageID.InnerText = ServerDriver.linkUrl;
-                NewsHistory.AppendChild(MessageID);
-                MessageID = readxml.CreateElement("MessageBase64Img");
-                if (ServerDriver.img != null)
+                XmlElement element = readxml.CreateElement("MessageID");
+                element.InnerText = task.TaskID.ToString();
+                NewsHistory.AppendChild(element);
+                element = readxml.CreateElement("MessageType");
+                element.InnerText = task.TaskType;
+                NewsHistory.AppendChild(element);
+                element = readxml.CreateElement("MessageTitle");
+                element.InnerText = task.title;
+                NewsHistory.AppendChild(element);
+                element = readxml.CreateElement("ReceviceTime");
+                element.InnerText = DateTime.Now.ToString();
+                NewsHistory.AppendChild(element);
+                element = readxml.CreateElement("MessageContent");
+                element.InnerText = task.content;
+                NewsHistory.AppendChild(element);
+                element = readxml.CreateElement("MessageUrl");
+                element.InnerText = task.linkUrl;
+                NewsHistory.AppendChild(element);
+                element = readxml.CreateElement("MessageBase64Img");
+                if (task.img != null)
                 {
                     if (!Directory.Exists(imgpath))
                         Directory.CreateDirectory(imgpath);
                     // The tick count gives each saved image its own file name. MessageBase64Img
                     // stores that file path, or stays empty when there is no image.
                     string file = imgpath + DateTime.Now.Ticks + ".png";
-                    ServerDriver.img.Save(file);
-                    MessageID.InnerText = file;
+                    task.img.Save(file);
+                    element.InnerText = file;
                 }
-                NewsHistory.AppendChild(MessageID);
+                NewsHistory.AppendChild(element);
                 nodeRecord = readxml.SelectSingleNode("//NewsHistoryList");
                 nodeRecord.AppendChild(NewsHistory);
                 readxml.Save(NewsPath);
@@ -759,7 +759,7 @@ namespace G91
                 // handle must already exist.
                 obj.Invoke((MethodInvoker)delegate
                 {
-                    if (ServerDriver.TaskType == "1")
+                    if (task.TaskType == "1")
                     {
                     }
                     else
@@ -776,14 +776,14 @@ namespace G91
         {
             string address = string.Empty;
             string city = string.Empty;
-            string far = string.Empty;
+            string postUrl = string.Empty;
             CustomEntity cust = new CustomEntity();
             try
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.Load(Application.StartupPath + "//DataFile//UpdateFile//TaskNews.xml");
                 string uriString = xmlDoc.SelectSingleNode("//GetIpUrl").Attributes["value"].Value;
-                far = xmlDoc.SelectSingleNode("//postIP1").Attributes["value"].Value;
+                postUrl = xmlDoc.SelectSingleNode("//postIP1").Attributes["value"].Value;
                 if (!CheckUrlIsExists(uriString))
                 {
                     return;
@@ -841,14 +841,14 @@ namespace G91
             }
             catch (Exception ex)
             { }
-            // If the first block failed before far was read, far is still empty, the URL check
-            // below fails and nothing is posted.
+            // If the first block failed before postUrl was read, postUrl is still empty, the URL
+            // check below fails and nothing is posted.
             string xml = BuildXml(cust);
-            if (!CheckUrlIsExists(far))
+            if (!CheckUrlIsExists(postUrl))
             {
                 return;
             }
-            OpenReadWithHttp(far, xml, "utf-8");
+            OpenReadWithHttp(postUrl, xml, "utf-8");
         }
 
         ///<summary>

@@ -32,7 +32,7 @@ namespace PSoC1_USB_Bootloader_Host
         /// <summary>
         /// 返回成功完成的步骤数：6 为升级成功；小于 6 时，值为 n 即 (Steps)n 这一步失败，升级就此停止。
         /// </summary>
-        public int UpdateFirmware(string filePath, string devocePath)
+        public int UpdateFirmware(string filePath, string devicePath)
         {
             List<byte[]> blocks;
             try
@@ -44,9 +44,9 @@ namespace PSoC1_USB_Bootloader_Host
                 return Report(Steps.PARSEDDLD, false, ex.Message);
             }
             Report(Steps.PARSEDDLD, true, blocks.Count);
-            if (!transport.ConnectToUSBDevice(devocePath))
-                return Report(Steps.CONNECTTOUSB, false, devocePath);
-            Report(Steps.CONNECTTOUSB, true, devocePath);
+            if (!transport.ConnectToUSBDevice(devicePath))
+                return Report(Steps.CONNECTTOUSB, false, devicePath);
+            Report(Steps.CONNECTTOUSB, true, devicePath);
             try
             {
                 byte status = Send(new byte[] { ENTER });
@@ -69,7 +69,7 @@ namespace PSoC1_USB_Bootloader_Host
             {
                 transport.DisconnectFromUSBDevice();
             }
-            Report(Steps.DISCONNECTFROMUSB, true, devocePath);
+            Report(Steps.DISCONNECTFROMUSB, true, devicePath);
             return 6;
         }
 

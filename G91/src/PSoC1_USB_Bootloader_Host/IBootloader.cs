@@ -31,7 +31,7 @@ namespace PSoC1_USB_Bootloader_Host
         /// The meaning of the int result is left to implementations; per-step progress arrives
         /// through OnStatusChange.
         /// </summary>
-        int UpdateFirmware(string filePath, string devocePath);
+        int UpdateFirmware(string filePath, string devicePath);
 
         /// <summary>
         /// Handler for status change updates.
