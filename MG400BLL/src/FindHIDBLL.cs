@@ -912,7 +912,7 @@ namespace MG400BLL
             // In 65-byte packets, byte 0 is left at 0 and the command starts at byte 1. The
             // 64-byte buffers below put the command at byte 0.
             byte[] DeleteData = new byte[65];
-            DeleteData[1] = 0x03;
+            DeleteData[1] = MACRO_DELET;
             DeleteData[2] = MacroID;
             bool bol = _myHid.SendToDevice64(DeleteData, false, 1);
             CountStr(@"删除宏命令:", DeleteData, bol);
@@ -924,8 +924,8 @@ namespace MG400BLL
         {
             byte[] temp = new byte[65];
             temp[0] = 0x00;
-            temp[1] = 0x07;
-            temp[2] = 0x02;
+            temp[1] = MACRO_INFOR;
+            temp[2] = MACRO_NAME;
 
             bool bol = this._myHid.SendToDevice64(temp, false, tag);
             CountStr(@"空间查询命令发送:", temp, bol);
@@ -1001,7 +1001,7 @@ namespace MG400BLL
         {
             byte[] GetMacroInfoData = new byte[65];
             GetMacroInfoData[0] = 0x00;
-            GetMacroInfoData[1] = 0x07;
+            GetMacroInfoData[1] = MACRO_INFOR;
             GetMacroInfoData[2] = tag;
 
             bool bol = this._myHid.SendToDevice64(GetMacroInfoData, false, 1);
@@ -1013,7 +1013,7 @@ namespace MG400BLL
         {
             byte[] GetMacroInfoData = new byte[65];
             GetMacroInfoData[0] = 0x00;
-            GetMacroInfoData[1] = 0x07;
+            GetMacroInfoData[1] = MACRO_INFOR;
             GetMacroInfoData[2] = tag;
 
             bool bol = this._myHid.SendToDevice64(GetMacroInfoData, false, 0);
@@ -1048,7 +1048,7 @@ namespace MG400BLL
         {
             byte[] temp = new byte[65];
             temp[0] = 0x00;
-            temp[1] = 0x06;
+            temp[1] = MACRO_APP_MODE;
             temp[2] = 0x00;
 
             bool bol = this._myHid.SendToDevice64(temp, false, 0);

@@ -256,7 +256,7 @@ namespace G91
             byte[] tmpBuf = new byte[65];
             tmpBuf[0] = 0x00;
             //START_MAKRO_PLAY_REQ
-            tmpBuf[1] = 0x07;
+            tmpBuf[1] = FindHIDBLL.MACRO_INFOR;
             tmpBuf[2] = type;//获取PID
             DeviceInfo._findHidBll._myHid.SendToDevice64(tmpBuf, false, 1); //SendToDevice64 公共函数 发送数据
         }

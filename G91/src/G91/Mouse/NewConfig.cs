@@ -9,6 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Common;
 using G91.小界面;
+using MG400BLL;
 
 namespace G91.Mouse
 {
@@ -679,7 +680,7 @@ namespace G91.Mouse
 
                             //找宏起始地址,写宏
                             InBuffer[0] = 0x00;
-                            InBuffer[1] = 0x02;
+                            InBuffer[1] = FindHIDBLL.MACRO_DOWNLOAD;
                             InBuffer[2] = System.Convert.ToByte(myxmlApp.list[macroIndex].ID);
 
                             int i21 = 0;
@@ -908,8 +909,8 @@ namespace G91.Mouse
                         // plus 5. For example, 100 bytes of data gives 105, sent as 0x00, 0x69.
                         int addr = (DeviceInfo._findHidBll._myHid.DataAccessMouse) + ((this.myxmlApp.list[this.macroIndex]._mydata.Count - 31) + 36);
                         Byte[] InBuffer = new Byte[65];
-                        InBuffer[1] = 1;
-                        InBuffer[2] = 1;
+                        InBuffer[1] = FindHIDBLL.MACRO_OPERATE_AUTHORITY;
+                        InBuffer[2] = FindHIDBLL.MACRO_DOWN;
                         InBuffer[3] = System.Convert.ToByte(this.myxmlApp.list[this.macroIndex].ID);
                         InBuffer[4] = (byte)(addr >> 8);
                         InBuffer[5] = (byte)addr;
@@ -972,8 +973,8 @@ namespace G91.Mouse
                     this.issend = false;
 
                     System.Threading.Thread.Sleep(100);
-                    InBuffer[1] = 7;
-                    InBuffer[2] = 2;
+                    InBuffer[1] = FindHIDBLL.MACRO_INFOR;
+                    InBuffer[2] = FindHIDBLL.MACRO_NAME;
                     DeviceInfo._findHidBll._myHid.SendToDevice64(InBuffer, false, 1);
                     MessageBoEx m = new MessageBoEx("应用成功!", 1);
                     m.TopMost = true;
@@ -1024,8 +1025,8 @@ namespace G91.Mouse
                         {
                             byte[] InBuffer = new byte[65];
                             InBuffer[0] = 0x00;//REPORT ID
-                            InBuffer[1] = 0x07;
-                            InBuffer[2] = 0x01;
+                            InBuffer[1] = FindHIDBLL.MACRO_INFOR;
+                            InBuffer[2] = FindHIDBLL.MACRO_TEXT;
                             InBuffer[3] = (byte)Common.MacroNameList.myMouseMacroName[this.MacroNum].MacroID;
                             // The flag is cleared and the count advanced before the request goes
                             // out, so a fast reply cannot be missed or stored under the wrong
