@@ -548,10 +548,10 @@ namespace MG400BLL
         //启动一个单独的线程
         private void SentMouseHookMethod()
         {
-            System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(myMethod));
+            System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(SentMouseCmdThread));
             thread.Start();
         }
-        private void myMethod()
+        private void SentMouseCmdThread()
         {
             SentMouseCmd();
         }
