@@ -580,8 +580,8 @@ namespace G91.Mouse
         /// <summary>
         /// The order matters. The chosen profile is recorded as current, its settings and macro
         /// list are loaded into myxmlApp, the device's info and macros are cleared, and then
-        /// MacroPowercheck starts the download that MacroDownload continues. A profile already marked as
-        /// active is not sent again.
+        /// MacroPowercheck starts the download that MacroDownload continues. A profile already marked
+        /// as active is not sent again.
         /// </summary>
         private void btnok_MouseClick(object sender, MouseEventArgs e)
         {
@@ -591,8 +591,8 @@ namespace G91.Mouse
                 {
                     if (!(ConfigList.SelectedItem as ListBoxItem).CheckImage)
                     {
-                        // The per-apply state is reset before anything is sent, because MacroDownload and
-                        // MacroPowercheck read these fields on each device event.
+                        // The per-apply state is reset before anything is sent, because MacroDownload
+                        // and MacroPowercheck read these fields on each device event.
                         this.issend = true;
                         this.macroIndex = 0;
                         this.offset = 0;
