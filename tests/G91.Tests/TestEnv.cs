@@ -24,6 +24,7 @@ namespace G91.Tests
         static TestEnv()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
+            Directory.CreateDirectory(AppData);
         }
 
         /// <summary>配置文件夹：高版本系统在用户数据下，否则在程序旁</summary>
